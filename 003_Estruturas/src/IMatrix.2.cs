@@ -1,0 +1,10 @@
+namespace Estruturas
+{
+    public interface IMatrix<TRow, TColumn, TReturn> : IMatrix
+    {
+        /// <summary>
+        /// Hides the untyped indexer when the static type is generic.
+        /// </summary>
+        TReturn this[TRow row, TColumn column] { set; get; }
+    }
+}
