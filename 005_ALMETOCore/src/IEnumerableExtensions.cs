@@ -192,6 +192,40 @@ namespace ALMETO.Core
             }
         }
 
+        /// <summary>
+        /// Index of the lower element of the pair nearest value, in a list sorted by key: the last
+        /// element whose key is at most value, or 0 when value lies below the first key.
+        /// </summary>
+        public static int IndexOfNearestElement<T>(this IList<T> source, decimal value, Func<T, decimal> selector)
+        {
+            int index = 0;
+            for (int i = 0; i < source.Count; i++)
+            {
+                if (selector(source[i]) <= value)
+                {
+                    index = i;
+                }
+            }
+            return index;
+        }
+
+        /// <summary>
+        /// The rows of a map, typed; a map enumerates both typed and untyped rows, so a plain
+        /// foreach over it is ambiguous.
+        /// </summary>
+        public static IEnumerable<IMapaLinhaItem<TData, TCarga, TLinha>> AsGenericEnumerable<TData, TCarga, TLinha>(this IMapa<TData, TCarga, TLinha> source)
+        {
+            return source;
+        }
+
+        /// <summary>
+        /// The cells of a row, typed.
+        /// </summary>
+        public static IEnumerable<IMapaItem<TData, TCarga, TLinha>> AsGenericEnumerable<TData, TCarga, TLinha>(this IMapaLinhaItem<TData, TCarga, TLinha> source)
+        {
+            return source;
+        }
+
         public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, params T[] elements)
         {
             // Called as a static method because source.Concat(elements) would bind back to this

@@ -25,13 +25,9 @@ namespace ALMETO.Core
         where TCarga : ModelBase, new()
         where TLinha : ModelBase, new()
     {
-        /// <summary>
-        /// Construct is never called from either constructor, so both commands stay null unless
-        /// something else assigns them.
-        /// </summary>
-        public TraceableMapaViewModel() { }
+        public TraceableMapaViewModel() { Construct(); }
 
-        public TraceableMapaViewModel(IMapa<TData, TCarga, TLinha> mapa) : base(mapa){ }
+        public TraceableMapaViewModel(IMapa<TData, TCarga, TLinha> mapa) : base(mapa){ Construct(); }
 
         /// <summary>
         /// Builds the two commands; ApplyTraceDataCommand passes its command parameter as the trace

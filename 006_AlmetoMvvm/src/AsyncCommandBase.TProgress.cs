@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Almeto.Extensions.Reflections;
 
 namespace Almeto.Mvvm
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Almeto.Extensions.Reflections;
+using ALMETO.Core;
 
 namespace Almeto.Mvvm
 {

@@ -1,0 +1,49 @@
+using System.IO;
+
+namespace StreamExtensions
+{
+    /// <summary>
+    /// Wraps another stream and passes every call on to it; subclasses override the calls they
+    /// change.
+    /// </summary>
+    public class StreamDecorator : Stream
+    {
+        public StreamDecorator(Stream stream)
+        {
+            BaseStream = stream;
+        }
+
+        public Stream BaseStream { get; private set; }
+
+        public override bool CanRead => BaseStream.CanRead;
+
+        public override bool CanSeek => BaseStream.CanSeek;
+
+        public override bool CanWrite => BaseStream.CanWrite;
+
+        public override long Length => BaseStream.Length;
+
+        public override long Position
+        {
+            get { return BaseStream.Position; }
+            set { BaseStream.Position = value; }
+        }
+
+        public override void Flush() => BaseStream.Flush();
+
+        public override int Read(byte[] buffer, int offset, int count) => BaseStream.Read(buffer, offset, count);
+
+        public override long Seek(long offset, SeekOrigin origin) => BaseStream.Seek(offset, origin);
+
+        public override void SetLength(long value) => BaseStream.SetLength(value);
+
+        public override void Write(byte[] buffer, int offset, int count) => BaseStream.Write(buffer, offset, count);
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                BaseStream.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
