@@ -13,6 +13,7 @@ namespace Borbolata_2._0
         {
             base.OnStartup(e);
             FirmwareServiceFactory.Instance.ConnectHidDevice();
+            new MainWindow().Show();
         }
     }
 }
