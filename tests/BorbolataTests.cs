@@ -91,7 +91,7 @@ public class BorbolataTests
     }
 
     [Fact]
-    public void FtpSoftwareInfoDownloadsTheFileWithProgress()
+    public async System.Threading.Tasks.Task FtpSoftwareInfoDownloadsTheFileWithProgress()
     {
         var pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         var conteudo = Enumerable.Range(0, 200000).Select(n => (byte)(n * 7)).ToArray();
@@ -116,7 +116,7 @@ public class BorbolataTests
 
             var progresso = new ListaProgresso();
             var software = new FtpSoftwareInfo("2.0", "Firmware", $"ftp://127.0.0.1:{porta}/firmware.bin");
-            var stream = (MemoryStream)software.ToMemoryStream(progresso, CancellationToken.None).Result;
+            var stream = (MemoryStream)await software.ToMemoryStream(progresso, CancellationToken.None);
 
             Assert.Equal(conteudo, stream.ToArray());
             lock (progresso.Relatos)
