@@ -43,8 +43,11 @@ public class MapaViewModelTests
         Assert.Equal(new[] { 0m, 1m, 2m }, vm.Colunas.Select(c => c.ModelObject.Pressao));
         Assert.False(vm.HasSelectedValues);
         Assert.False(vm.IncrementCommand.CanExecute(null));
+        var avisos = 0;
+        vm.IncrementCommand.CanExecuteChanged += (s, e) => avisos++;
 
         Selecionar(vm, (2, 1), (0, 2));
+        Assert.Equal(2, avisos);
         Assert.True(vm.IncrementCommand.CanExecute(null));
         Assert.Equal(new[] { 2m, 21m }, vm.SelectedCells.Select(c => c.ModelObject.Value));
     }

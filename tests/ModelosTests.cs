@@ -42,6 +42,18 @@ public class ModelosTests
         Assert.Equal(ErrorLevel.Error, Erro(new TPS(-1), "Porcentagem").Level);
     }
 
+    [Fact]
+    public void PropertyChangedIsRaisedOnlyForARealChange()
+    {
+        var tps = new TPS(10);
+        var nomes = new System.Collections.Generic.List<string>();
+        tps.PropertyChanged += (s, e) => nomes.Add(e.PropertyName);
+        tps.Porcentagem = 10;
+        Assert.Empty(nomes);
+        tps.Porcentagem = 20;
+        Assert.Equal(new[] { "Porcentagem", "Value" }, nomes);
+    }
+
     private class ModeloComFaixaRecomendada : ModelBase
     {
         private decimal _valor;
