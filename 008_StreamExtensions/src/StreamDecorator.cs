@@ -15,13 +15,25 @@ namespace StreamExtensions
 
         public Stream BaseStream { get; private set; }
 
-        public override bool CanRead => BaseStream.CanRead;
+        public override bool CanRead
+        {
+            get { return BaseStream.CanRead; }
+        }
 
-        public override bool CanSeek => BaseStream.CanSeek;
+        public override bool CanSeek
+        {
+            get { return BaseStream.CanSeek; }
+        }
 
-        public override bool CanWrite => BaseStream.CanWrite;
+        public override bool CanWrite
+        {
+            get { return BaseStream.CanWrite; }
+        }
 
-        public override long Length => BaseStream.Length;
+        public override long Length
+        {
+            get { return BaseStream.Length; }
+        }
 
         public override long Position
         {
@@ -29,15 +41,30 @@ namespace StreamExtensions
             set { BaseStream.Position = value; }
         }
 
-        public override void Flush() => BaseStream.Flush();
+        public override void Flush()
+        {
+            BaseStream.Flush();
+        }
 
-        public override int Read(byte[] buffer, int offset, int count) => BaseStream.Read(buffer, offset, count);
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            return BaseStream.Read(buffer, offset, count);
+        }
 
-        public override long Seek(long offset, SeekOrigin origin) => BaseStream.Seek(offset, origin);
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            return BaseStream.Seek(offset, origin);
+        }
 
-        public override void SetLength(long value) => BaseStream.SetLength(value);
+        public override void SetLength(long value)
+        {
+            BaseStream.SetLength(value);
+        }
 
-        public override void Write(byte[] buffer, int offset, int count) => BaseStream.Write(buffer, offset, count);
+        public override void Write(byte[] buffer, int offset, int count)
+        {
+            BaseStream.Write(buffer, offset, count);
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -81,7 +81,7 @@ namespace HidLibrary
 
         public bool Write(byte[] data, int timeout)
         {
-            if (!IsConnected || data.Length == 0)
+            if (!IsConnected)
                 return false;
             _inputReports.Add(data.Skip(1).ToArray());
             return true;
