@@ -101,8 +101,9 @@ public class BorbolataTests
         var porta = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
 
+        var script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ftp_server.py");
         var servidor = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-            $"-m pyftpdlib -i 127.0.0.1 -p {porta} -u \"{AlmetoFtpUtils.User}\" -P \"{AlmetoFtpUtils.Password}\" -d \"{pasta}\"")
+            $"\"{script}\" 127.0.0.1 {porta} \"{AlmetoFtpUtils.User}\" \"{AlmetoFtpUtils.Password}\" \"{pasta}\"")
             { UseShellExecute = false, RedirectStandardError = true });
         servidor.ErrorDataReceived += (s, e) => { };
         servidor.BeginErrorReadLine();
