@@ -41,6 +41,7 @@ public class BorbolataTests
     {
         var gerais = new ConfiguracoesGerais();
         Assert.Equal(Modo.Borboleta, gerais.Modo);
+        Assert.Equal(ConfiguracoesGerais.DefaultTempoRotacaoMaxima, gerais.TempoMaximaRotacao);
         var tps = Assert.Single(gerais.MapaTPS.AsGenericEnumerable()).AsGenericEnumerable();
         Assert.Equal(new[] { 0m, 10m, 20m, 30m, 40m, 50m, 60m, 70m, 80m, 90m, 100m }, tps.Select(n => n.Carga.Porcentagem));
         Assert.Equal(new[] { 0m, 3m, 6m, 12m, 20m, 30m, 45m, 60m, 75m, 90m, 100m }, tps.Select(n => n.Data.Porcentagem));

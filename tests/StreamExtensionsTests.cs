@@ -20,6 +20,20 @@ public class StreamExtensionsTests
         var buffer = new byte[3];
         Assert.Equal(3, ascii.Read(buffer, 0, 3));
         Assert.Equal(new byte[] { 0x3C, 0xAF, 0x01 }, buffer);
+
+        // A wrapped stream that hands out three characters at a time splits a byte's pair.
+        var parcial = new ASCIIStream(new LeituraParcial(Encoding.ASCII.GetBytes("3CAF01")));
+        buffer = new byte[3];
+        int lidos = 0, n;
+        while ((n = parcial.Read(buffer, lidos, 3 - lidos)) > 0)
+            lidos += n;
+        Assert.Equal(new byte[] { 0x3C, 0xAF, 0x01 }, buffer);
+    }
+
+    private class LeituraParcial : MemoryStream
+    {
+        public LeituraParcial(byte[] dados) : base(dados) { }
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 3));
     }
 
     [Fact]
@@ -38,6 +52,7 @@ public class StreamExtensionsTests
         var reader = new TrackAddressBinaryReader(new MemoryStream(new byte[16]));
         reader.ReadUInt16("versao");
         reader.SkipBytes(2);
+        reader.ReadUshorts(0, "vazio");
         reader.ReadUshorts(2, 3, "mapa");
         Assert.Equal(0, reader.GetAddress("versao"));
         Assert.Equal(4, reader.GetAddress("mapa", 0, 0));

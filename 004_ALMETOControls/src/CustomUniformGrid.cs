@@ -66,7 +66,7 @@ namespace ALMETO.Controls
             int index;
 
             // All children fit in one row, so the last child gets its own column.
-            if (availableWidth < availableSize.Width)
+            if (availableWidth <= availableSize.Width)
             {
 
                 _columnWidths.Add(childSize.Width);
@@ -76,15 +76,23 @@ namespace ALMETO.Controls
             {
 
                 // Update default column width
+                index = 0;
                 if (_columnWidths.Count == 0)
                     _columnWidths.Add(childSize.Width);
                 else if (childSize.Width > _columnWidths[0])
+                {
                     _columnWidths[0] = childSize.Width;
 
+                    // As below, columns are dropped until the widths fit or a single column
+                    // remains; the wrapped child then lands in the column this returns.
+                    while (!IsWidthValid(availableSize) && _columnWidths.Count > 1)
+                        index = DecreaseColumnCount((UIElement)enumerator.Current, enumerator, childSize.Width);
+                }
 
-                // The next child follows the wrapped one, in column 1, or in column 0 when only
-                // one column exists.
-                index = _columnWidths.Count > 1 ? 1 : 0;
+
+                // The next child follows the wrapped one, in the next column, or in column 0 when
+                // the wrapped one is in the last.
+                index = (index + 1) % _columnWidths.Count;
 
                 while (enumerator.MoveNext())
                 {
@@ -265,8 +273,8 @@ namespace ALMETO.Controls
 
         private bool IsWidthValid(Size availableSize)
         {
-            // Strict: a total equal to the available width counts as too wide.
-            return _columnWidths.Sum() < availableSize.Width;
+            // A total equal to the available width fits, as in the first-fit pass.
+            return _columnWidths.Sum() <= availableSize.Width;
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace ALMETO.Controls
             IsOffable && _offValueComparisonFunc(Value, Minimum) ? OffString : base.ConvertValueToText();
 
         protected override int? ConvertTextToValue(string text) =>
-            IsOffable && _offValueComparisonFunc(Value, Minimum) ? Minimum : base.ConvertTextToValue(text);
+            IsOffable && text == OffString ? Minimum : base.ConvertTextToValue(text);
 
         protected override void OnMaximumChanged(int? oldValue, int? newValue)
         {

@@ -975,11 +975,11 @@ namespace ALMETO.Core
 
             foreach (var item in Colunas)
             {
-                // else-if is used because an item above the maximum cannot also be below the
-                // minimum once both are set.
+                // Both are checked, since the first item of an empty table is both maximum and
+                // minimum.
                 if (VerifyBigger(linha[item].ModelObject, max))
                     max = linha[item].ModelObject;
-                else if (VerifySmaller(linha[item].ModelObject, min))
+                if (VerifySmaller(linha[item].ModelObject, min))
                     min = linha[item].ModelObject;
             }
 
@@ -1002,7 +1002,7 @@ namespace ALMETO.Core
             {
                 if (VerifyBigger(linha[coluna].ModelObject, max))
                     max = linha[coluna].ModelObject;
-                else if (VerifySmaller(linha[coluna].ModelObject, min))
+                if (VerifySmaller(linha[coluna].ModelObject, min))
                     min = linha[coluna].ModelObject;
             }
 

@@ -95,9 +95,10 @@ namespace ALMETO.Core {
                 memberExpression = lambdaExpression.Body as MemberExpression;
             }
             if (memberExpression != null) {
-                // The member must be a property; for a field access this cast gives null.
+                // The member must be a property; for a field access this cast gives null, and so
+                // does the name, which the callers reject with ArgumentNullException.
                 PropertyInfo propertyInfo = memberExpression.Member as PropertyInfo;
-                return propertyInfo.Name;
+                return propertyInfo?.Name;
             } else {
                 return null;
             }

@@ -33,8 +33,9 @@ namespace ALMETO.Core {
                         port.Close();
                     }
                 } catch (Exception ex) {
-                    // A port that cannot be opened or written is logged and skipped.
+                    // A port that cannot be opened or written is logged, closed and skipped.
                     Console.WriteLine(ex.ToString());
+                    port?.Close();
                 }
             }
             return null;

@@ -87,8 +87,8 @@ namespace ALMETO.Core
 
             //Recebe o par de linhas que são mais próximos ao valor de rotação, seleciona somente o primeiro par mais próximo, onde o incerior é o linhaInferior
             int indiceLinhaInferior = linhas.IndexOfNearestElement(rotacao, n => this.GetValorFromLinha(n.Linha.ModelObject));
-            // The upper neighbour is assumed to follow the nearest index, which holds only when
-            // the nearest element is the lower one of the pair.
+            // IndexOfNearestElement gives the lower element of the enclosing pair, so the upper
+            // neighbour follows it, even when the value lies nearer the upper one.
             int indiceLinhaSuperior = indiceLinhaInferior + 1;
 
             //Recebe o par de cargas que são mais próximos ao valor de pressão, seleciona somente o primeiro par mais próximo, onde o incerior é o colunaEsquerda

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using ALMETO.Core;
 
@@ -30,6 +31,8 @@ namespace Almeto.Mvvm
             // factory below, that reports its IsExecuting changes.
             _blackListObserver = new CollectionItemObserver<ObservableCollection<AsyncCommandBase>, AsyncCommandBase>(
                 CommandParallelBlackList, BlackListItemObserverFactory);
+            // A command added or removed while it executes changes the count too.
+            CommandParallelBlackList.CollectionChanged += (s, e) => OnBlackListItemIsExecutingChanged(null);
         }
 
         private bool _isExecuting;
@@ -158,17 +161,14 @@ namespace Almeto.Mvvm
         }
 
         /// <summary>
-        /// This keeps a count of blacklisted commands now executing; each true adds one and each
-        /// false removes one.
+        /// This keeps a count of blacklisted commands now executing, counted anew from the
+        /// blacklist at each change.
         /// </summary>
         void OnBlackListItemIsExecutingChanged(AsyncCommandBase item)
         {
             var wasZero = _blackListIsExecutingCount == 0;
 
-            if (item.IsExecuting)
-                _blackListIsExecutingCount++;
-            else
-                _blackListIsExecutingCount--;
+            _blackListIsExecutingCount = CommandParallelBlackList.Count(n => n.IsExecuting);
 
             // CanExecuteChanged is raised only when the count crosses zero, for example going from
             // 0 to 1 or from 1 to 0, and not when it moves from 1 to 2.

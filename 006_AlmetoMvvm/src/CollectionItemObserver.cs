@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using ALMETO.Core;
 
 namespace Almeto.Mvvm
@@ -17,8 +18,8 @@ namespace Almeto.Mvvm
         where TItem : INotifyPropertyChanged
     {
         /// <summary>
-        /// Keyed by item, so the same instance, or two items that compare equal, cannot appear
-        /// twice; adding a duplicate throws.
+        /// Keyed by item, so the same instance, or two items that compare equal, have one
+        /// observer, made when the first one is added.
         /// </summary>
         private IDictionary<TItem, PropertyObserver<TItem>> observers;
 
@@ -57,8 +58,9 @@ namespace Almeto.Mvvm
         {
             foreach (TItem addedItem in addedItems)
             {
-                // Add throws if an equal item is already tracked.
-                observers.Add(addedItem, ObserverFactory(addedItem));
+                // An item already tracked, added once more, keeps its observer.
+                if (!observers.ContainsKey(addedItem))
+                    observers.Add(addedItem, ObserverFactory(addedItem));
             }
         }
 
@@ -66,7 +68,10 @@ namespace Almeto.Mvvm
         {
             foreach (TItem removedItem in removedItems)
             {
-                // Removing an item that was never tracked throws KeyNotFoundException.
+                // The same instance still in the collection stays observed. Removing an item that
+                // was never tracked throws KeyNotFoundException.
+                if (IsStillInCollection(removedItem))
+                    continue;
                 observers[removedItem].ClearHandlers();
                 observers.Remove(removedItem);
             }
@@ -74,16 +79,19 @@ namespace Almeto.Mvvm
 
         protected override void OnReplace(IList oldItems, IList newItems, int startIndex)
         {
-            // New items are added before old ones are removed, so replacing an item with itself or
-            // with an equal item throws on Add.
-            foreach (TItem addedItem in newItems)
-            {
-                observers.Add(addedItem, ObserverFactory(addedItem));
-            }
+            // Old items are removed before new ones are added, so an item replaced with an equal
+            // one is observed in its place, and one replaced with itself keeps its observer.
             foreach (TItem removedItem in oldItems)
             {
+                if (IsStillInCollection(removedItem))
+                    continue;
                 observers[removedItem].ClearHandlers();
                 observers.Remove(removedItem);
+            }
+            foreach (TItem addedItem in newItems)
+            {
+                if (!observers.ContainsKey(addedItem))
+                    observers.Add(addedItem, ObserverFactory(addedItem));
             }
         }
 
@@ -103,9 +111,19 @@ namespace Almeto.Mvvm
             {
                 foreach (var item in collection)
                 {
-                    observers.Add(item, ObserverFactory(item));
+                    if (!observers.ContainsKey(item))
+                        observers.Add(item, ObserverFactory(item));
                 }
             }
+        }
+
+        /// <summary>
+        /// True while the collection still holds this very instance, as when it was added twice.
+        /// </summary>
+        private bool IsStillInCollection(TItem item)
+        {
+            var collection = GetCollectionOrDefault();
+            return collection != null && collection.Any(n => ReferenceEquals(n, item));
         }
 
 

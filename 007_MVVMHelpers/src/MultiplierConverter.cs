@@ -60,7 +60,8 @@ namespace MVVMHelpers
             // A zero parameter throws DivideByZeroException.
             decimal dividedValue = multipliedValue / scalar;
 
-            return System.Convert.ChangeType(dividedValue, targetType, culture);
+            // As in Convert, a Nullable target such as double? takes its inner type.
+            return System.Convert.ChangeType(dividedValue, Nullable.GetUnderlyingType(targetType) ?? targetType, culture);
         }
     }
 }

@@ -63,9 +63,9 @@ namespace MVVMHelpers
             Func<object, object, bool> eq;
             if (comparer == null)
             {
-                // With no comparer, == on object compares references. Two separately boxed equal
-                // numbers therefore count as different.
-                eq = (x, y) => x == y;
+                // With no comparer, object.Equals is used, as in the single-value Convert, so two
+                // separately boxed equal numbers or equal strings count as equal.
+                eq = (x, y) => object.Equals(x, y);
             }
             else
             {

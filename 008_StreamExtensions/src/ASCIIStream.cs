@@ -15,8 +15,12 @@ namespace StreamExtensions
             int bufferLength = count * 2;
             byte[] tempBuffer = new byte[bufferLength];
             int readLength = base.Read(tempBuffer, 0, bufferLength);
+            // A partial read can stop between the two characters of a byte, so the second one is
+            // read too; at the end of the stream a lone character is dropped.
+            if (readLength % 2 != 0)
+                readLength += base.Read(tempBuffer, readLength, 1);
             int index = 0;
-            while (index < readLength)
+            while (index + 1 < readLength)
             {
                 // Both index++ run left to right, so the first character read becomes the high
                 // nibble.

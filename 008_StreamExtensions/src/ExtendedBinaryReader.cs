@@ -234,10 +234,9 @@ namespace StreamExtensions
         protected byte[] GetReversedBuffer(int size)
         {
             byte[] buffer = ReadBytes(size);
-            // A short read at end of stream becomes an all-zero buffer, so the value reads as 0
-            // instead of throwing.
+            // A short read at end of stream throws, as BinaryReader's own reads do.
             if (buffer.Length < size)
-                buffer = new byte[size];
+                throw new System.IO.EndOfStreamException();
             System.Array.Reverse(buffer);
             return buffer;
         }

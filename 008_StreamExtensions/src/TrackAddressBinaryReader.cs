@@ -162,6 +162,9 @@ namespace StreamExtensions
             var sizes = Enumerable.Range(0, rank).Select(n => array.GetLength(n)).ToArray();
             var indexes = new int[rank];
             var lastIndex = rank - 1;
+            // An empty array has no element to record, and the position stays.
+            if (array.Length == 0)
+                return;
             // The first index tuple, all zeros, is recorded before any increment.
             do
             {

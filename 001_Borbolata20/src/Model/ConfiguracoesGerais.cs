@@ -134,7 +134,7 @@ namespace Borbolata_2._0.Model
 
         private Modo _modo;
         private byte _frequenciaAtuacao = DefaultFrequenciaAtuacao;
-        private byte _tempoMaximaRotacao;
+        private byte _tempoMaximaRotacao = DefaultTempoRotacaoMaxima;
         private bool _desativarLimitadorRotacao;
         private ushort _rpmLimitadorRotacao = DefaultRPMLimitadorRotacao;
         private byte _numeroCilindros = DefaultNumeroCilindros;

@@ -78,7 +78,7 @@ namespace Almeto.Mvvm.Behaviors
             // The data is fetched and CanExecute is checked while dragging, so the cursor reflects
             // whether the command would accept the drop. Command must be set before a drag reaches
             // the element.
-            if (Command.CanExecute(data)) e.Effects = DragDropEffect;
+            e.Effects = Command.CanExecute(data) ? DragDropEffect : DragDropEffects.None;
         }
 
         void OnDrop(object sender, DragEventArgs e)

@@ -69,6 +69,9 @@ namespace Borbolata_2._0.Services.Firmware
 
             if (hidDevice != null)
             {
+                // A service already connected is released first, with its stream and handler.
+                OnCurrentHidDeviceRemoved();
+
                 var stream = new HidStream(hidDevice)
                 {
                     WriteTimeout = 1000,
@@ -97,6 +100,7 @@ namespace Borbolata_2._0.Services.Firmware
                 {
                     (hidStream.Device as HidDevice).Removed -= OnCurrentHidDeviceRemoved;
                     FirmwareService = null;
+                    hidStream.Dispose();
                 }
             }
         }
@@ -114,7 +118,7 @@ namespace Borbolata_2._0.Services.Firmware
                 var hidDevice = GetHidDevice();
                 if (hidDevice == null)
                 {
-                    FirmwareService = null;
+                    OnCurrentHidDeviceRemoved();
                 }
             }
         }
