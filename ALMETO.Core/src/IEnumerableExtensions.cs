@@ -11,15 +11,15 @@ namespace ALMETO.Core
         /// </summary>
         public static int Length(this System.Collections.IEnumerable source)
         {
-            int num = 0;
+            int count = 0;
             if (source != null)
             {
-                foreach (object obj2 in source)
+                foreach (object item in source)
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         public static bool IsEmpty(this System.Collections.IEnumerable source)
@@ -33,21 +33,21 @@ namespace ALMETO.Core
         /// </summary>
         public static T OnlyOneOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
-            bool flag = false;
-            T local = default(T);
-            foreach (T local2 in source)
+            bool found = false;
+            T result = default(T);
+            foreach (T item in source)
             {
-                if (predicate(local2))
+                if (predicate(item))
                 {
-                    if (flag)
+                    if (found)
                     {
                         return default(T);
                     }
-                    local = local2;
-                    flag = true;
+                    result = item;
+                    found = true;
                 }
             }
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -56,26 +56,26 @@ namespace ALMETO.Core
         /// </summary>
         public static decimal Mean<T>(this IEnumerable<T> source, Func<T, decimal> predicate)
         {
-            decimal num = new decimal(0);
-            int num2 = 0;
-            foreach (T local in source)
+            decimal sum = 0m;
+            int count = 0;
+            foreach (T item in source)
             {
-                num += predicate(local);
-                num2++;
+                sum += predicate(item);
+                count++;
             }
-            return (num / ((decimal)num2));
+            return sum / count;
         }
 
         public static double Mean<T>(this IEnumerable<T> source, Func<T, double> predicate)
         {
-            double num = 0;
-            int num2 = 0;
-            foreach (T local in source)
+            double sum = 0;
+            int count = 0;
+            foreach (T item in source)
             {
-                num += predicate(local);
-                num2++;
+                sum += predicate(item);
+                count++;
             }
-            return (num / ((double)num2));
+            return sum / count;
         }
 
         /// <summary>
@@ -83,28 +83,28 @@ namespace ALMETO.Core
         /// </summary>
         public static int IndexOfElement<T>(this IEnumerable<T> source, T element)
         {
-            int num = 0;
-            foreach (T local in source)
+            int index = 0;
+            foreach (T item in source)
             {
-                if (local.Equals(element))
+                if (item.Equals(element))
                 {
-                    return num;
+                    return index;
                 }
-                num++;
+                index++;
             }
             return -1;
         }
 
         public static int IndexOfElement(this System.Collections.IEnumerable source, object element)
         {
-            int num = 0;
-            foreach (object obj2 in source)
+            int index = 0;
+            foreach (object item in source)
             {
-                if (obj2.Equals(element))
+                if (item.Equals(element))
                 {
-                    return num;
+                    return index;
                 }
-                num++;
+                index++;
             }
             return -1;
         }
@@ -165,9 +165,9 @@ namespace ALMETO.Core
 
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
-            foreach (T local in source)
+            foreach (T item in source)
             {
-                action(local);
+                action(item);
             }
         }
 
@@ -183,11 +183,11 @@ namespace ALMETO.Core
         public static IEnumerable<T> Amostrate<T>(this IEnumerable<T> source, int interval, int firstIndex)
         {
             int index = 0;
-            foreach (T local in source.Skip(firstIndex))
+            foreach (T item in source.Skip(firstIndex))
             {
                 if ((index++ % interval) == 0)
                 {
-                    yield return local;
+                    yield return item;
                 }
             }
         }

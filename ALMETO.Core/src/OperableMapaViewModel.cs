@@ -554,8 +554,8 @@ namespace ALMETO.Core
             // all in the first cell's load.
             var linhas = SelectedCells.Select(n => n.Linha);
             var carga = SelectedCells.First().Carga;
-            var numCargas = linhas.Count();
-            var values = Interpolator.VetorInterpolado(args.F00, args.FN0, numCargas);
+            var numLinhas = linhas.Count();
+            var values = Interpolator.VetorInterpolado(args.F00, args.FN0, numLinhas);
 
             int i = 0;
             foreach (var item in linhas)
@@ -586,16 +586,16 @@ namespace ALMETO.Core
                 numCargas);
 
             // Applying the interpolation
-            var ll = linhas.Select(n => n.Key);
-            var cc = cargas.Select(n => n.Key);
+            var linhaKeys = linhas.Select(n => n.Key);
+            var cargaKeys = cargas.Select(n => n.Key);
 
             var i = 0;
             // Every pairing of a selected row with a selected load is written, including pairs
             // whose own cell was not selected.
-            foreach (var lin in ll)
+            foreach (var lin in linhaKeys)
             {
                 var j = 0;
-                foreach (var car in cc)
+                foreach (var car in cargaKeys)
                     OnSetValue(Mapa[lin, car], matrix[i, j++]);
                 i++;
                 j = 0;

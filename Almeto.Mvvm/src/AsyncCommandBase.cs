@@ -155,9 +155,9 @@ namespace Almeto.Mvvm
 
         private PropertyObserver<AsyncCommandBase> BlackListItemObserverFactory(AsyncCommandBase item)
         {
-            var poc = new PropertyObserver<AsyncCommandBase>(item);
-            poc.RegisterHandler(n => n.IsExecuting, OnBlackListItemIsExecutingChanged);
-            return poc;
+            var observer = new PropertyObserver<AsyncCommandBase>(item);
+            observer.RegisterHandler(n => n.IsExecuting, OnBlackListItemIsExecutingChanged);
+            return observer;
         }
 
         /// <summary>

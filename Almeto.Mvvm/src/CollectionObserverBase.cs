@@ -95,9 +95,9 @@ namespace Almeto.Mvvm
 
         public void Dispose()
         {
-            var obj = GetCollectionOrDefault();
+            var collection = GetCollectionOrDefault();
             // If the collection is already collected there is nothing left to unsubscribe from.
-            if (obj != null) CollectionChangedEventManager.RemoveListener(obj, this);
+            if (collection != null) CollectionChangedEventManager.RemoveListener(collection, this);
         }
     }
 

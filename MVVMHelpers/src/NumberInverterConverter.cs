@@ -40,8 +40,8 @@ namespace MVVMHelpers
             IConvertible convertible = value as IConvertible;
             // A null or non-IConvertible value throws here. Zero throws DivideByZeroException. A
             // double that is NaN, infinite or outside decimal range throws OverflowException.
-            decimal invertedDouble = 1 / convertible.ToDecimal(formatProvider);
-            object convertedValue = System.Convert.ChangeType(invertedDouble, targetType, formatProvider);
+            decimal invertedValue = 1 / convertible.ToDecimal(formatProvider);
+            object convertedValue = System.Convert.ChangeType(invertedValue, targetType, formatProvider);
             return convertedValue;
         }
     }

@@ -20,7 +20,7 @@ namespace MVVMHelpers
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             IConvertible exponent = value as IConvertible;
-            IConvertible b = parameter as IConvertible;
+            IConvertible convertibleBase = parameter as IConvertible;
 
             // A null or non-IConvertible value returns DoNothing, which leaves the target
             // unchanged. A missing or non-IConvertible parameter falls back to base e.
@@ -29,14 +29,14 @@ namespace MVVMHelpers
 
             // These conversions run outside the try, so a value or parameter string that is not a
             // number throws instead of returning DoNothing.
-            double @base = b != null ? b.ToDouble(culture) : Math.E;
+            double @base = convertibleBase != null ? convertibleBase.ToDouble(culture) : Math.E;
             var exp = exponent.ToDouble(culture);
             // Example: parameter 10 and value 2 give 100.
-            double vl = Math.Pow(@base, exp);
+            double result = Math.Pow(@base, exp);
 
             try
             {
-                return ((IConvertible)vl).ToType(targetType, culture);
+                return ((IConvertible)result).ToType(targetType, culture);
             }
             catch (Exception)
             {
@@ -55,21 +55,21 @@ namespace MVVMHelpers
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             IConvertible exponent = value as IConvertible;
-            IConvertible b = parameter as IConvertible;
+            IConvertible convertibleBase = parameter as IConvertible;
 
             if (exponent == null)
                 return System.Windows.Data.Binding.DoNothing;
 
-            double @base = b != null ? b.ToDouble(culture) : Math.E;
+            double @base = convertibleBase != null ? convertibleBase.ToDouble(culture) : Math.E;
             var exp = exponent.ToDouble(culture);
             // This is the inverse of Convert: Math.Log(100, 10) is 2. A non-positive value, or a
             // base of 1, yields NaN or an infinity. Converting that to an integer type fails, so
             // DoNothing is returned.
-            double vl = Math.Log(exp, @base);
+            double result = Math.Log(exp, @base);
 
             try
             {
-                return ((IConvertible)vl).ToType(targetType, culture);
+                return ((IConvertible)result).ToType(targetType, culture);
             }
             catch (Exception)
             {

@@ -27,12 +27,12 @@ namespace MVVMHelpers
         /// <returns>The string representation of the time.</returns>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            IConvertible c = value as IConvertible;
+            IConvertible convertible = value as IConvertible;
             // A null or non-IConvertible value throws here. Example: 3725.5 seconds gives
             // 01:02:05.500.
-            Double seconds = c.ToDouble(culture);
-            String timeSpanString = parameter != null ? parameter as string : DefaultTimeSpanFormat;
-            return TimeSpan.FromSeconds(seconds).ToString(timeSpanString);
+            Double seconds = convertible.ToDouble(culture);
+            String format = parameter != null ? parameter as string : DefaultTimeSpanFormat;
+            return TimeSpan.FromSeconds(seconds).ToString(format);
         }
 
         /// <summary>

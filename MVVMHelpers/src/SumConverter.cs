@@ -29,10 +29,10 @@ namespace MVVMHelpers
             // OfType drops null and non-IConvertible entries, such as
             // DependencyProperty.UnsetValue from bindings not yet resolved. No values sum to 0.
             // Example: {1, 2.5, null} gives 3.5.
-            var result = values.OfType<IConvertible>();
+            var convertibles = values.OfType<IConvertible>();
             // A string that is not a number throws FormatException. A double that is NaN or
             // outside decimal range throws OverflowException.
-            var sum = result.Sum(n => n.ToDecimal(culture));
+            var sum = convertibles.Sum(n => n.ToDecimal(culture));
 
             // Convert.ChangeType cannot target a Nullable type, so for int? or decimal? the sum is
             // converted to the inner type.
@@ -77,23 +77,23 @@ namespace MVVMHelpers
         {
             // A value or parameter that is null or not IConvertible returns DoNothing, so the
             // target keeps its current value.
-            IConvertible bigN = value as IConvertible;
-            if (bigN == null)
+            IConvertible convertibleValue = value as IConvertible;
+            if (convertibleValue == null)
             {
                 return System.Windows.Data.Binding.DoNothing; // Cannot convert
             }
 
-            IConvertible smallN = parameter as IConvertible;
-            if (smallN == null)
+            IConvertible convertibleParameter = parameter as IConvertible;
+            if (convertibleParameter == null)
             {
                 return System.Windows.Data.Binding.DoNothing; // Cannot convert
             }
 
-            decimal num = bigN.ToDecimal(culture);
-            decimal to_sum = smallN.ToDecimal(culture);            
+            decimal number = convertibleValue.ToDecimal(culture);
+            decimal addend = convertibleParameter.ToDecimal(culture);            
             // Decimal keeps base-ten sums exact: 0.1 plus 0.2 is 0.3. An int target rounds halves
             // to even, so 2.5 becomes 2.
-            decimal sum = num + to_sum;
+            decimal sum = number + addend;
             
 
             Type underlyingTargetType = Nullable.GetUnderlyingType(targetType);
@@ -121,32 +121,32 @@ namespace MVVMHelpers
         /// </returns>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            IConvertible bigN = value as IConvertible;
-            if (bigN == null)
+            IConvertible convertibleValue = value as IConvertible;
+            if (convertibleValue == null)
             {
                 return System.Windows.Data.Binding.DoNothing; // Cannot convert
             }
 
-            IConvertible smallN = parameter as IConvertible;
-            if (smallN == null)
+            IConvertible convertibleParameter = parameter as IConvertible;
+            if (convertibleParameter == null)
             {
                 return System.Windows.Data.Binding.DoNothing; // Cannot convert
             }
-            decimal num = bigN.ToDecimal(culture);
-            decimal to_sum = smallN.ToDecimal(culture);            
+            decimal number = convertibleValue.ToDecimal(culture);
+            decimal addend = convertibleParameter.ToDecimal(culture);            
             // This undoes Convert for the same parameter: with parameter 3, Convert maps 10 to 13,
             // and this maps 13 back to 10.
-            decimal sum = num - to_sum;
+            decimal difference = number - addend;
 
 
             Type underlyingTargetType = Nullable.GetUnderlyingType(targetType);
             if (underlyingTargetType == null)
             {
-                return System.Convert.ChangeType(sum, targetType, culture);
+                return System.Convert.ChangeType(difference, targetType, culture);
             }
             else
             {
-                return System.Convert.ChangeType(sum, underlyingTargetType, culture);
+                return System.Convert.ChangeType(difference, underlyingTargetType, culture);
             }
         }
     }

@@ -60,10 +60,10 @@ namespace StreamExtensions
             return (byte)(temp + 0x37);
         }
 
-        private byte ConvertByteBack(byte baixo, byte alto)
+        private byte ConvertByteBack(byte alto, byte baixo)
         {
-            int b = ConvertByteBack(baixo);
-            b = b << 4 | ConvertByteBack(alto);
+            int b = ConvertByteBack(alto);
+            b = b << 4 | ConvertByteBack(baixo);
             return (byte)b;
         }
 

@@ -137,19 +137,19 @@ namespace StreamExtensions
                 // Reads 4096-byte chunks until Read returns 0. A TimeoutException, as HidStream
                 // throws, also counts as end of data.
                 byte[] buffer = new byte[4096];
-                int readed = -1;
-                while (readed != 0)
+                int bytesRead = -1;
+                while (bytesRead != 0)
                 {
                     try
                     {
-                        readed = this.Read(buffer, 0, buffer.Length);
+                        bytesRead = this.Read(buffer, 0, buffer.Length);
                     }
                     catch (System.TimeoutException)
                     {
-                        readed = 0;
+                        bytesRead = 0;
                     }
-                    // On the final pass readed is 0, so nothing is appended.
-                    stream.Write(buffer, 0, readed);
+                    // On the final pass bytesRead is 0, so nothing is appended.
+                    stream.Write(buffer, 0, bytesRead);
                 }
                 return stream.ToArray();
             }

@@ -60,11 +60,11 @@ namespace StreamExtensions
 
         public override void Write(byte[] buffer, int offset, int count)
         {
-            byte[] temp = new byte[count + 1];
+            byte[] report = new byte[count + 1];
             // The leading byte is the report ID slot, so count + 1 bytes go to the device.
-            temp[0] = 0;
-            System.Array.Copy(buffer, offset, temp, 1, count);
-            Device.Write(temp, WriteTimeout);
+            report[0] = 0;
+            System.Array.Copy(buffer, offset, report, 1, count);
+            Device.Write(report, WriteTimeout);
         }
 
         public override bool CanRead

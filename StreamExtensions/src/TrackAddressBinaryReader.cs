@@ -10,7 +10,7 @@ namespace StreamExtensions
     /// </summary>
     public class TrackAddressBinaryReader: ExtendedBinaryReader
     {
-        private Dictionary<string, long> _adresses = new Dictionary<string, long>();
+        private Dictionary<string, long> _addresses = new Dictionary<string, long>();
         /// <summary>
         /// Advanced only by keyed reads and SkipBytes; reads without a key leave it unchanged.
         /// </summary>
@@ -145,7 +145,7 @@ namespace StreamExtensions
 
         public void Reset()
         {
-            _adresses.Clear();
+            _addresses.Clear();
             _position = 0;
         }
 
@@ -153,7 +153,7 @@ namespace StreamExtensions
         {
             // Keys are "name" for scalars and "name[i]" or "name[i, j]" for arrays. An unknown key
             // throws KeyNotFoundException.
-            return _adresses[CreatePath(key, indexes)];
+            return _addresses[CreatePath(key, indexes)];
         }
 
         private void AddArrayAddresses(System.Array array, int elementSize, string key)
@@ -190,7 +190,7 @@ namespace StreamExtensions
         protected void AddAddress(int size, string key, params int[] indexes)
         {
             // Reading the same key again overwrites its earlier offset.
-            _adresses[CreatePath(key, indexes)] = _position;
+            _addresses[CreatePath(key, indexes)] = _position;
             IncPosition(size);
         }
 
@@ -206,11 +206,11 @@ namespace StreamExtensions
         protected void IncPosition(int size, params int[] counts)
         {
             // Advances by size × the product of counts. With no counts it advances by size alone.
-            int c = 1;
+            int product = 1;
             if (counts != null)
                 foreach (var count in counts)
-                    c *= count;
-            _position += size * c;
+                    product *= count;
+            _position += size * product;
         }
     }
 }

@@ -16,11 +16,11 @@ namespace Almeto.Mvvm.Behaviors
         public object GetData(IDataObject dObj, string defaultDataFormat)
         {
             var data = dObj.GetData(DataFormats.FileDrop);
-            var asStrArr = data as string[];
+            var files = data as string[];
             // An empty or unexpected payload gives null, and the command receives null.
-            if (asStrArr == null || asStrArr.Length == 0)
+            if (files == null || files.Length == 0)
                 return null;
-            return asStrArr[0];
+            return files[0];
         }
     }
 }

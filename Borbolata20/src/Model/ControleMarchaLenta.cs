@@ -172,7 +172,7 @@ namespace Borbolata_2._0.Model
         }
 
         protected virtual void OnTempoFechamentoChanged(
-            byte oldTempoFechameto,
+            byte oldTempoFechamento,
             byte newTempoFechamento)
         {
             ValidateRange(() => TempoFechamento,
@@ -350,11 +350,11 @@ namespace Borbolata_2._0.Model
                 PropertyNotifier.SetAndRaiseIfNecessary(
                     ref _correcaoMotorFrio,
                     value,
-                    OnCorrecaoMotorFrio);
+                    OnCorrecaoMotorFrioChanged);
             }
         }
 
-        protected virtual void OnCorrecaoMotorFrio(
+        protected virtual void OnCorrecaoMotorFrioChanged(
             decimal oldCorrecaoMotorFrio,
             decimal newCorrecaoMotorFrio)
         {

@@ -33,7 +33,7 @@ namespace Borbolata_2._0.Model
         }
 
         protected virtual void OnRpmChanged(
-            ushort oldRPm,
+            ushort oldRpm,
             ushort newRpm)
         {
             ValidateRange(() => RPM,
@@ -73,10 +73,10 @@ namespace Borbolata_2._0.Model
 
         protected virtual void OnPosicaoMinimaChanged(
             decimal oldPosicaoMinima,
-            decimal newPosicaoMimima)
+            decimal newPosicaoMinima)
         {
             ValidateRange(() => PosicaoMinima,
-                newPosicaoMimima,
+                newPosicaoMinima,
                 MinimoPosicaoMinima,
                 MaximoPosicaoMinima,
                 DefaultPosicaoMinima,
