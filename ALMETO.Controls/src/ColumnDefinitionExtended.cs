@@ -36,7 +36,7 @@ namespace ALMETO.Controls
             MinWidthProperty.OverrideMetadata(
                 typeof(ColumnDefinitionExtended),
                 new FrameworkPropertyMetadata(
-                    (double)0, null, CoerceMinWidth
+                    0.0, null, CoerceMinWidth
                 ));
         }
 
@@ -73,7 +73,7 @@ namespace ALMETO.Controls
         {
             if (!((ColumnDefinitionExtended)obj).Visible)
             {
-                return (double)0;
+                return 0.0;
             }
             return nValue;
         }

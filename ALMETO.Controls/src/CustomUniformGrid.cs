@@ -159,15 +159,11 @@ namespace ALMETO.Controls
             int childrenIndex = 0;
 
             // A second measure pass uses the final cell size, so every child lays out to its cell.
-            foreach (double rh in _rowHeights)
+            foreach (double height in _rowHeights)
             {
-                double height = (double)rh;
 
-
-                foreach (double cw in _columnWidths)
+                foreach (double width in _columnWidths)
                 {
-
-                    double width = (double)cw;
 
                     if (childrenIndex < InternalChildren.Count)
                         InternalChildren[childrenIndex++].Measure(new Size(width, height));

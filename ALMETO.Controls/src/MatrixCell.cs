@@ -67,8 +67,7 @@ namespace ALMETO.Controls
             // Any point inside the bounding box of the descendants hits, even where nothing is
             // painted. A cell with no visual descendants gets empty bounds and is never hit.
             Rect bounds = VisualTreeHelper.GetDescendantBounds(this);
-            PointHitTestResult result = bounds.Contains(hitPoint) ? new PointHitTestResult(this, hitPoint) : null;
-            return result;
+            return bounds.Contains(hitPoint) ? new PointHitTestResult(this, hitPoint) : null;
         }
 
         protected override GeometryHitTestResult HitTestCore(GeometryHitTestParameters hitTestParameters)

@@ -50,9 +50,9 @@ namespace ALMETO.Core
         public decimal Minimo { get { return MinimoPressao; } }
 
         /// <summary>
-        /// Scale 1 on integer 1 gives 0.1, the finest step an editor can apply.
+        /// 0.1, the finest step an editor can apply.
         /// </summary>
-        public decimal Step { get { return new decimal(1, 0, 0, false, 1); } }
+        public decimal Step { get { return 0.1m; } }
 
         public decimal MediumStep { get { return 1m; } }
 

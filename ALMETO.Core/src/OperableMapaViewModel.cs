@@ -253,12 +253,12 @@ namespace ALMETO.Core
             // A null argument means one Step. The sentinels -1, -2 and -3 pick Step, MediumStep or
             // HighStep. Any other value is used only if positive; zero or other negatives change
             // nothing, although the max/min rescan still runs.
-            var increment = inc ?? -1;
-            if (increment == -1)
+            var increment = inc ?? StepConstants.InheritStep;
+            if (increment == StepConstants.InheritStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value + n.ModelObject.Step));
-            else if (increment == -2)
+            else if (increment == StepConstants.InheritMediumStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value + n.ModelObject.MediumStep));
-            else if (increment == -3)
+            else if (increment == StepConstants.InheritHighStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value + n.ModelObject.HighStep));
             else if (increment > 0)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value + increment));
@@ -288,12 +288,12 @@ namespace ALMETO.Core
 
             // Same encoding as Increment: the sentinels pick a step size, and only a positive
             // amount is subtracted directly.
-            var decrement = dec ?? -1;
-            if (decrement == -1)
+            var decrement = dec ?? StepConstants.InheritStep;
+            if (decrement == StepConstants.InheritStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value - n.ModelObject.Step));
-            else if (decrement == -2)
+            else if (decrement == StepConstants.InheritMediumStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value - n.ModelObject.MediumStep));
-            else if (decrement == -3)
+            else if (decrement == StepConstants.InheritHighStep)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value - n.ModelObject.HighStep));
             else if (decrement > 0)
                 SelectedCells.ForEach(n => OnSetValue(n, n.ModelObject.Value - decrement));
@@ -598,7 +598,6 @@ namespace ALMETO.Core
                 foreach (var car in cargaKeys)
                     OnSetValue(Mapa[lin, car], matrix[i, j++]);
                 i++;
-                j = 0;
             }
         }
 

@@ -56,7 +56,7 @@ namespace ALMETO.Core {
         }
 
         protected virtual void onPontoChanged(decimal oldPonto, decimal newPonto) {
-            ValidateRange(() => Ponto, Ponto, MinimoPonto, MaximoPonto, minimoRecomendado: MinimoRecomendadoPonto, maximoRecomendado: MaximoRecomendadoPonto, valorIdeal: 0);
+            ValidateRange(() => Ponto, Ponto, MinimoPonto, MaximoPonto, minimoRecomendado: MinimoRecomendadoPonto, maximoRecomendado: MaximoRecomendadoPonto, valorIdeal: DefaultPonto);
             // Value mirrors Ponto, so listeners bound to Value must be told as well.
             RaisePropertyChanged(nameof(Value));
         }

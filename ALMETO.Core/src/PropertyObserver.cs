@@ -84,15 +84,13 @@ namespace ALMETO.Core {
         }
 
         protected string GetPropertyName(Expression<Func<TPropertySource, object>> expression) {
-            LambdaExpression lambdaExpression = expression;
             MemberExpression memberExpression;
             // Value-type properties are boxed to object, so the member access arrives wrapped in a
             // Convert node.
-            if (lambdaExpression.Body is UnaryExpression) {
-                UnaryExpression unaryExpression = lambdaExpression.Body as UnaryExpression;
+            if (expression.Body is UnaryExpression unaryExpression) {
                 memberExpression = unaryExpression.Operand as MemberExpression;
             } else {
-                memberExpression = lambdaExpression.Body as MemberExpression;
+                memberExpression = expression.Body as MemberExpression;
             }
             if (memberExpression != null) {
                 // The member must be a property; for a field access this cast gives null, and so

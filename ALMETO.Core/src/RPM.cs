@@ -58,7 +58,7 @@ namespace ALMETO.Core {
         }
 
         protected virtual void onRotacoesChanged(ushort oldValue, ushort newValue) {
-            ValidateRange(() => Rotacoes, Rotacoes, MinimoRotacao, MaximoRotacao, minimoRecomendado: MinimoRotacao, maximoRecomendado: MaximoRecomendadoRotacao, valorIdeal: 400, maximoRotinaErrorLevel: ErrorLevel.Warning);
+            ValidateRange(() => Rotacoes, Rotacoes, MinimoRotacao, MaximoRotacao, minimoRecomendado: MinimoRotacao, maximoRecomendado: MaximoRecomendadoRotacao, valorIdeal: DefaultRotacao, maximoRotinaErrorLevel: ErrorLevel.Warning);
             RaisePropertyChanged(nameof(Value));
         }
 
@@ -71,7 +71,7 @@ namespace ALMETO.Core {
         }
 
         public decimal GetRotacoesIn(decimal minutos) {
-            return (decimal)Rotacoes * minutos;
+            return Rotacoes * minutos;
         }
 
         #endregion
@@ -83,7 +83,7 @@ namespace ALMETO.Core {
         /// DivideByZeroException.
         /// </summary>
         public static decimal GetPeriodo(ushort rpm) {
-            return 1m / (decimal)rpm;
+            return 1m / rpm;
         }
 
         public static ushort GetRotacoes(ushort rpm, decimal minutos) {
@@ -103,7 +103,7 @@ namespace ALMETO.Core {
 
         public decimal Value {
             get {
-                return (decimal)Rotacoes;
+                return Rotacoes;
             }
 
             set {

@@ -50,7 +50,7 @@ namespace ALMETO.Core {
         }
 
         protected virtual void onPorcentagemChanged(decimal oldPorcentagem, decimal newPorcentagem) {
-            ValidateRange(() => Porcentagem, Porcentagem, MinimoPorcentagem, MaximoPorcentagem, 0);
+            ValidateRange(() => Porcentagem, Porcentagem, MinimoPorcentagem, MaximoPorcentagem, DefaultPorcentagem);
             // Value mirrors Porcentagem, so listeners bound to Value must be told as well.
             RaisePropertyChanged(nameof(Value));
         }

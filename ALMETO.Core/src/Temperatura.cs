@@ -50,7 +50,7 @@ namespace ALMETO.Core {
         }
 
         protected virtual void onGrausChanged(decimal oldGraus, decimal newGraus) {
-            ValidateRange(() => Graus, Graus, MinimoGraus, MaximoGraus, 0);
+            ValidateRange(() => Graus, Graus, MinimoGraus, MaximoGraus, DefaultGraus);
             // Value mirrors Graus, so listeners bound to Value must be told as well.
             RaisePropertyChanged(nameof(Value));
         }

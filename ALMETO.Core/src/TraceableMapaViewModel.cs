@@ -92,7 +92,7 @@ namespace ALMETO.Core
             int indiceLinhaSuperior = indiceLinhaInferior + 1;
 
             //Recebe o par de cargas que são mais próximos ao valor de pressão, seleciona somente o primeiro par mais próximo, onde o incerior é o colunaEsquerda
-            int indiceColunaEsquerda = cargas.ToList().IndexOfNearestElement(pressao, n => this.GetValorFromCarga(n.ModelObject));
+            int indiceColunaEsquerda = cargas.IndexOfNearestElement(pressao, n => this.GetValorFromCarga(n.ModelObject));
             int indiceColunaDireita = indiceColunaEsquerda + 1;
 
             //Item ViewModels baseados nos indices

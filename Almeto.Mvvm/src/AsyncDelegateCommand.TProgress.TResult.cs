@@ -101,9 +101,9 @@ namespace Almeto.Mvvm
             {
                 if (_onError != null) _onError(error);
             }
-            else if (task != null && task is Task<TResult>)
+            else if (task is Task<TResult> resultTask)
             {
-                if (_onFinish != null) _onFinish(((Task<TResult>)task).Result);
+                if (_onFinish != null) _onFinish(resultTask.Result);
             }
         }
         /// <summary>

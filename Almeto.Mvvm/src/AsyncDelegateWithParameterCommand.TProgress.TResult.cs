@@ -44,7 +44,7 @@ namespace Almeto.Mvvm
         {
             // A null or wrongly typed parameter becomes default(TParameter) instead of throwing,
             // so the predicate must accept that value.
-            var commandParameter = (parameter is TParameter) ? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
             return base.CanExecute(parameter) && _canExecute(commandParameter);
         }
 
@@ -63,7 +63,7 @@ namespace Almeto.Mvvm
         {
             // The same conversion as in CanExecute is applied, so execute receives the same value
             // the predicate checked.
-            var commandParameter = (parameter is TParameter) ? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
             return _execute(commandParameter, progress);
         }
 
@@ -101,7 +101,7 @@ namespace Almeto.Mvvm
 
             // The parameter is converted again here, so both callbacks get the same value execute
             // received.
-            var commandParameter = (parameter is TParameter)? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
 
             // An error takes priority; on success onFinish gets the parameter and the result of
             // the already awaited task, so reading Result does not block.
@@ -109,9 +109,9 @@ namespace Almeto.Mvvm
             {
                 if (_onError != null) _onError(commandParameter, error);
             }
-            else if (task != null && task is Task<TResult>)
+            else if (task is Task<TResult> resultTask)
             {
-                if (_onFinish != null) _onFinish(commandParameter, ((Task<TResult>)task).Result);
+                if (_onFinish != null) _onFinish(commandParameter, resultTask.Result);
             }
         }
         /// <summary>

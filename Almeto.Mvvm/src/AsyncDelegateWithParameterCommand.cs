@@ -43,7 +43,7 @@ namespace Almeto.Mvvm
         {
             // A null or wrongly typed parameter becomes default(TParameter) instead of throwing,
             // so the predicate must accept that value, for example 0 for an int.
-            var commandParameter = (parameter is TParameter) ? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
             return base.CanExecute(parameter) && _canExecute(commandParameter);
         }
 
@@ -62,7 +62,7 @@ namespace Almeto.Mvvm
         {
             // The same conversion as in CanExecute is applied, so execute receives the same value
             // the predicate checked.
-            var commandParameter = (parameter is TParameter) ? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
             return _execute(commandParameter, progress);
         }
 
@@ -99,7 +99,7 @@ namespace Almeto.Mvvm
 
             // The parameter is converted again here, so both callbacks get the same value execute
             // received.
-            var commandParameter = (parameter is TParameter) ? (TParameter)parameter : default(TParameter);
+            var commandParameter = parameter is TParameter typedParameter ? typedParameter : default(TParameter);
 
             // An error takes priority; onFinish runs only when there was no error and a task was
             // returned.

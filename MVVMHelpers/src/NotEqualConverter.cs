@@ -13,8 +13,6 @@ namespace MVVMHelpers
     /// </summary>
     public class NotEqualConverter : IValueConverter, IMultiValueConverter
     {
-        private static Func<object, object, bool> equalityFunction;
-
         public IEqualityComparer Comparer { get; set; }
 
         /// <summary>

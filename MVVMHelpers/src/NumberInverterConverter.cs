@@ -41,8 +41,7 @@ namespace MVVMHelpers
             // A null or non-IConvertible value throws here. Zero throws DivideByZeroException. A
             // double that is NaN, infinite or outside decimal range throws OverflowException.
             decimal invertedValue = 1 / convertible.ToDecimal(formatProvider);
-            object convertedValue = System.Convert.ChangeType(invertedValue, targetType, formatProvider);
-            return convertedValue;
+            return System.Convert.ChangeType(invertedValue, targetType, formatProvider);
         }
     }
 }

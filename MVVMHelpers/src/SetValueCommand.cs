@@ -32,7 +32,7 @@ namespace MVVMHelpers
         /// </summary>
         public object Source
         {
-            get { return (object)GetValue(SourceProperty); }
+            get { return GetValue(SourceProperty); }
             set { SetValue(SourceProperty, value); }
         }
         

@@ -52,16 +52,16 @@ namespace Borbolata_2._0.Model
         /// </summary>
         public static readonly RPM[] DefaultMapaLentaColumns = new RPM[]
         {
-            new RPM((ushort)400),
-            new RPM((ushort)600),
-            new RPM((ushort)800),
-            new RPM((ushort)1000),
-            new RPM((ushort)1200),
-            new RPM((ushort)1400),
-            new RPM((ushort)1600),
-            new RPM((ushort)1800),
-            new RPM((ushort)2000),
-            new RPM((ushort)2200)
+            new RPM(400),
+            new RPM(600),
+            new RPM(800),
+            new RPM(1000),
+            new RPM(1200),
+            new RPM(1400),
+            new RPM(1600),
+            new RPM(1800),
+            new RPM(2000),
+            new RPM(2200)
         };
         /// <summary>
         /// Paired by index with DefaultMapaLentaColumns and falling as RPM rises: 400 RPM gets 10,
@@ -70,9 +70,9 @@ namespace Borbolata_2._0.Model
         public static readonly TPS[] DefaultMapaLentaValues = new TPS[]
         {
             new TPS(10),
-            new TPS((decimal)9.5),
+            new TPS(9.5m),
             new TPS(9),
-            new TPS((decimal)8.5),
+            new TPS(8.5m),
             new TPS(8),
             new TPS(7),
             new TPS(6),
@@ -391,14 +391,14 @@ namespace Borbolata_2._0.Model
         {
             CorrecaoFrio = new EstagioMarchaLentaTemperatura
             {
-                PosicaoMinima = (decimal)4.2,
-                PosicaoPartida = (decimal)6.4,
+                PosicaoMinima = 4.2m,
+                PosicaoPartida = 6.4m,
                 RPM = 1000
             };
             CorrecaoQuente = new EstagioMarchaLentaTemperatura
             {
-                PosicaoMinima = (decimal)5.3,
-                PosicaoPartida = (decimal)7.5,
+                PosicaoMinima = 5.3m,
+                PosicaoPartida = 7.5m,
                 RPM = 900
             };
 

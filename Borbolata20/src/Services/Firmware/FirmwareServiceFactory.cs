@@ -92,13 +92,11 @@ namespace Borbolata_2._0.Services.Firmware
         /// </summary>
         private void OnCurrentHidDeviceRemoved()
         {
-            if ((FirmwareService as PicFirmwareService)?.BaseStream is HidStream)
+            if ((FirmwareService as PicFirmwareService)?.BaseStream is HidStream hidStream)
             {
-                var hidStream = (FirmwareService as PicFirmwareService).BaseStream as HidStream;
-
-                if (hidStream?.Device is HidDevice)
+                if (hidStream.Device is HidDevice hidDevice)
                 {
-                    (hidStream.Device as HidDevice).Removed -= OnCurrentHidDeviceRemoved;
+                    hidDevice.Removed -= OnCurrentHidDeviceRemoved;
                     FirmwareService = null;
                     hidStream.Dispose();
                 }

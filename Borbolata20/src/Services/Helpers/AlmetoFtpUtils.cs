@@ -28,8 +28,7 @@ namespace Borbolata_2._0.Services.Helpers
                 }
             };
             request.DownloadProgressChanged += handler;
-            var response = await request.DownloadDataTaskAsync(uri);
-            byte[] bytes = response;
+            byte[] bytes = await request.DownloadDataTaskAsync(uri);
             request.DownloadProgressChanged -= handler;
             return bytes;
         }
