@@ -181,7 +181,7 @@ namespace ALMETO.Core
         public DelegateCommand<decimal[,]> SetMultiValueCommand { get; private set; }
 
         /// <summary>
-        /// Helper method for the command which seta values on multiple cells.
+        /// Helper method for the command which sets values on multiple cells.
         /// </summary>
         /// <param name="values">Values to be setted.</param>
         private void SetMultiValue(decimal[,] values)
@@ -349,7 +349,7 @@ namespace ALMETO.Core
         #region ---------- AddPercentage ----------
 
         /// <summary>
-        /// Gets of sets this <see cref="OperableMapaViewModel{TData, TCarga, TLinha}"/> popup
+        /// Gets or sets this <see cref="OperableMapaViewModel{TData, TCarga, TLinha}"/> popup
         /// title for the AddPercentage command.
         /// </summary>
         public string AddPercentagePopupTitle { get; set; }
@@ -422,7 +422,7 @@ namespace ALMETO.Core
         /// <summary>
         /// Helper method that determines if FillLine command can be executed.
         /// </summary>
-        /// <returns>True if the command can be executed; false othrwise.</returns>
+        /// <returns>True if the command can be executed; false otherwise.</returns>
         protected virtual bool CanFillLine()
         {
             // FillLine is allowed only when every selected cell shares one load (column), so each
@@ -466,7 +466,7 @@ namespace ALMETO.Core
         /// <summary>
         /// Helper method that determines if FillKey command can be executed.
         /// </summary>
-        /// <returns>True if the command can be executed; false othrwise.</returns>
+        /// <returns>True if the command can be executed; false otherwise.</returns>
         protected virtual bool CanFillColumn()
         {
             // FillColumn is allowed only when every selected cell shares one row, so each selected
@@ -503,13 +503,13 @@ namespace ALMETO.Core
         #region ---------- Interpolate ----------
 
         /// <summary>
-        /// Gets of sets this <see cref="OperableMapaViewModel{TData, TCarga, TLinha}"/> popup
+        /// Gets or sets this <see cref="OperableMapaViewModel{TData, TCarga, TLinha}"/> popup
         /// title for the Interpolate command.
         /// </summary>
         public string InterpolatePopupTitle { get; set; }
 
         /// <summary>
-        /// Gets the command to Interpolate values froom the selected cells into a track of cells.
+        /// Gets the command to Interpolate values from the selected cells into a track of cells.
         /// </summary>
         public DelegateCommand<InterpolationArgs> InterpolateCommand { get; private set; }
 
@@ -563,7 +563,7 @@ namespace ALMETO.Core
         }
 
         /// <summary>
-        /// Helper method to interpolate cells in the horizontal and vectical axis.
+        /// Helper method to interpolate cells in the horizontal and vertical axis.
         /// </summary>
         /// <param name="args">The arguments to guide the interpolation.</param>
         private void InterpolateBidimensional(InterpolationArgs args)
@@ -714,7 +714,7 @@ namespace ALMETO.Core
         #region ---------- Overridden Methods ----------
 
         /// <summary>
-        /// Analyzes the max and min settedvalues when a new mapa is setted.
+        /// Analyzes the max and min setted values when a new mapa is setted.
         /// </summary>
         /// <param name="value">The value to be setted.</param>
         protected override void PreMapaSet(IMapa<TData, TCarga, TLinha> value)
@@ -726,7 +726,7 @@ namespace ALMETO.Core
         }
 
         /// <summary>
-        /// Analyzes the max and min settedvalues when a new mapa is setted.
+        /// Analyzes the max and min setted values when a new mapa is setted.
         /// </summary>
         protected override void PostMapaSet()
         {
@@ -963,7 +963,7 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Analyzes all the setted values in the specified row.
-        /// Elements in the specifed row that are outside of min setted
+        /// Elements in the specified row that are outside of min setted
         /// or max setted limits will change the max setted and/or min setted values.
         /// </summary>
         /// <param name="linha">The row to analyze.</param>
@@ -988,7 +988,7 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Analyzes all the setted values in the specified column.
-        /// Elements in the specifed column that are outside of min setted
+        /// Elements in the specified column that are outside of min setted
         /// or max setted limits will change the max setted and/or min setted values.
         /// </summary>
         /// <param name="coluna">The column to analyze.</param>

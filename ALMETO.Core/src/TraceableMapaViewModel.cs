@@ -85,13 +85,13 @@ namespace ALMETO.Core
             List<MapaLinhaViewModel<TData, TCarga, TLinha>> linhas = this.Linhas.Where(n => n.IsVisible).ToList();
             List<MapaColunaViewModel<TCarga>> cargas = this.Colunas.Where(n => n.IsVisible).ToList();
 
-            //Recebe o par de linhas que são mais próximos ao valor de rotação, seleciona somente o primeiro par mais próximo, onde o incerior é o linhaInferior
+            //Recebe o par de linhas que são mais próximos ao valor de rotação, seleciona somente o primeiro par mais próximo, onde o inferior é o linhaInferior
             int indiceLinhaInferior = linhas.IndexOfNearestElement(rotacao, n => this.GetValorFromLinha(n.Linha.ModelObject));
             // IndexOfNearestElement gives the lower element of the enclosing pair, so the upper
             // neighbour follows it, even when the value lies nearer the upper one.
             int indiceLinhaSuperior = indiceLinhaInferior + 1;
 
-            //Recebe o par de cargas que são mais próximos ao valor de pressão, seleciona somente o primeiro par mais próximo, onde o incerior é o colunaEsquerda
+            //Recebe o par de cargas que são mais próximos ao valor de pressão, seleciona somente o primeiro par mais próximo, onde o inferior é o colunaEsquerda
             int indiceColunaEsquerda = cargas.IndexOfNearestElement(pressao, n => this.GetValorFromCarga(n.ModelObject));
             int indiceColunaDireita = indiceColunaEsquerda + 1;
 
@@ -111,7 +111,7 @@ namespace ALMETO.Core
 
             if (linhaSuperior != null && colunaDireita != null)
             {
-                //Preeenchimento dos quatro itens
+                //Preenchimento dos quatro itens
                 this.item01 = linhaInferior[colunaDireita];
                 this.item10 = linhaSuperior[colunaEsquerda];
                 this.item11 = linhaSuperior[colunaDireita];

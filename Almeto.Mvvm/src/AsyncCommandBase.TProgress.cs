@@ -35,7 +35,7 @@ namespace Almeto.Mvvm
         }
 
         /// <summary>
-        /// Executes each time a progress is reported by an internal task. For this method to operate not multiple instances of this command must execute conccurently. Progress property does not get auto-updated if this method gets overriden. You can use this however you want.
+        /// Executes each time a progress is reported by an internal task. For this method to operate not multiple instances of this command must execute concurrently. Progress property does not get auto-updated if this method gets overriden. You can use this however you want.
         /// </summary>
         /// <param name="progress">Progress reported.</param>
         protected virtual void OnTaskProgress(TProgress progress)
@@ -49,7 +49,7 @@ namespace Almeto.Mvvm
         /// Gets a task. Invoked within command execution, after set <see cref="AsyncCommandBase.IsExecuting"/> to true.
         /// </summary>
         /// <param name="parameter">Parameter with which <see cref="ICommand.Execute"/> is invoked. Can be used.</param>
-        /// <returns>The parellel task to be awaited.</returns>
+        /// <returns>The parallel task to be awaited.</returns>
         protected sealed override Task GetTask(object parameter)
         {
             // A new Progress instance is made for each run. It captures the synchronization
@@ -64,7 +64,7 @@ namespace Almeto.Mvvm
         /// </summary>
         /// <param name="parameter">Parameter with which <see cref="ICommand.Execute"/> is invoked. Can be used.</param>
         /// <param name="progress">Progress handler. You can report to it to signal that this commands running task should do something, etc.</param>
-        /// <returns>The parellel task to be awaited.</returns>
+        /// <returns>The parallel task to be awaited.</returns>
         protected abstract Task GetTask(object parameter, IProgress<TProgress> progress);
     }
 }

@@ -8,7 +8,7 @@ using ALMETO.Core;
 namespace Almeto.Mvvm
 {
     /// <summary>
-    /// Implements a base for async command. It controls when a command can execute and invokes template methods withing. Relatively low level but has 2 points of extensibility.
+    /// Implements a base for async command. It controls when a command can execute and invokes template methods within. Relatively low level but has 2 points of extensibility.
     /// </summary>
     public abstract class AsyncCommandBase : CommandBase, INotifyPropertyChanged
     {
@@ -116,7 +116,7 @@ namespace Almeto.Mvvm
         /// Gets a task. Invoked within command execution, after set <see cref="IsExecuting"/> to true.
         /// </summary>
         /// <param name="parameter">Parameter with which <see cref="ICommand.Execute"/> is invoked. Can be used.</param>
-        /// <returns>The parellel task to be awaited.</returns>
+        /// <returns>The parallel task to be awaited.</returns>
         protected abstract Task GetTask(object parameter);
 
         /// <summary>

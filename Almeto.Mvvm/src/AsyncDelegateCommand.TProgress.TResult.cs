@@ -13,7 +13,7 @@ namespace Almeto.Mvvm
         /// <summary>
         /// Initializes the command.
         /// </summary>
-        /// <param name="execute">The execution delegate. Recieves progress progress handler in parameter. Required.</param>
+        /// <param name="execute">The execution delegate. Receives the progress handler in parameter. Required.</param>
         /// <param name="canExecute">The function determining whether this instance can execute the command for the specified parameter. Optional.</param>
         /// <param name="onProgress">The delegate to execute when task invokes <see cref="IProgress{T}.Report"/>. Optional.</param>
         /// <param name="onFinish">The delegate to execute when task finishes and does not error. Optional.</param>
@@ -69,7 +69,7 @@ namespace Almeto.Mvvm
         /// </summary>
         protected Func<IProgress<TProgress>, Task<TResult>> _execute;
         /// <summary>
-        /// Executes each time a progress is reported by an internal task. For this method to operate not multiple instances of this command must execute conccurently. Progress property does not get auto-updated if this method gets overriden.
+        /// Executes each time a progress is reported by an internal task. For this method to operate not multiple instances of this command must execute concurrently. Progress property does not get auto-updated if this method gets overriden.
         /// </summary>
         /// <param name="progress">Progress reported.</param>
         /// <returns>Invokes <see cref="_onProgress"/> delegate.</returns>

@@ -4,12 +4,12 @@ using System.Linq;
 namespace MathHelpers
 {
     /// <summary>
-    /// Static class thar performs interpolation operations
+    /// Static class that performs interpolation operations
     /// </summary>
     public static class Interpolator
     {
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <param name="x0">The lower x value</param>
         /// <param name="f0">The f(x) value in x0</param>
@@ -27,7 +27,7 @@ namespace MathHelpers
         }
 
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <param name="x0">The lower x value</param>
         /// <param name="f0">The f(x) value in x0</param>
@@ -43,7 +43,7 @@ namespace MathHelpers
         }
 
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <param name="x0">The lower x value</param>
         /// <param name="f0">The f(x) value in x0</param>
@@ -59,7 +59,7 @@ namespace MathHelpers
         }
 
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <param name="x0">The lower x value</param>
         /// <param name="f0">The f(x) value in x0</param>
@@ -76,7 +76,7 @@ namespace MathHelpers
         }
 
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <param name="x0">The lower x value</param>
         /// <param name="f0">The f(x) value in x0</param>
@@ -92,7 +92,7 @@ namespace MathHelpers
         }
 
         /// <summary>
-        /// Performs a linear interpolation between to points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
+        /// Performs a linear interpolation between two points (x0, f0) and (xn, fn) to find the corresponding y value for a value x that is greater than x0 and less than xn
         /// </summary>
         /// <typeparam name="T">The type for the output value</typeparam>
         /// <param name="x0">The lower x value</param>

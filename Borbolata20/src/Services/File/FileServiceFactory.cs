@@ -1,7 +1,7 @@
 namespace Borbolata_2._0.Services.File
 {
     /// <summary>
-    /// Singelton creating single instance of the IFileService
+    /// Singleton creating single instance of the IFileService
     /// </summary>
     class FileServiceFactory
     {
@@ -11,7 +11,7 @@ namespace Borbolata_2._0.Services.File
         /// <summary>
         /// static instance of factory that instantiates
         /// the factory if it was not previously 
-        /// instantiated and then returns it's instance
+        /// instantiated and then returns its instance
         /// </summary>
         public static FileServiceFactory Instance
         {

@@ -6,7 +6,7 @@ using System.Linq;
 namespace Borbolata_2._0.Services.Firmware
 {
     /// <summary>
-    /// Singelton creating single instance of the IFirmwareService
+    /// Singleton creating single instance of the IFirmwareService
     /// </summary>
     public class FirmwareServiceFactory : PropertyNotificationObject
     {
@@ -19,7 +19,7 @@ namespace Borbolata_2._0.Services.Firmware
         /// <summary>
         /// static instance of factory that instantiates
         /// the factory if it was not previously 
-        /// instantiated and then returns it's instance
+        /// instantiated and then returns its instance
         /// </summary>
         public static FirmwareServiceFactory Instance
         {
