@@ -51,13 +51,13 @@ namespace StreamExtensions
 
         private byte ConvertByteBaixo(int b)
         {
-            int temp = (b & 0xf);
-            if (temp <= 9)
+            int nibble = (b & 0xf);
+            if (nibble <= 9)
             {
-                return (byte)(temp + 0x30);
+                return (byte)(nibble + 0x30);
             }
             // Adding 0x37 to 10..15 gives 'A'..'F'; for example, byte 0x3C is written as "3C".
-            return (byte)(temp + 0x37);
+            return (byte)(nibble + 0x37);
         }
 
         private byte ConvertByteBack(byte alto, byte baixo)
